@@ -44,6 +44,7 @@ public class CamScript : MonoBehaviour
     }
     public void OllieLanded()
     {
+        StartCoroutine(toggleVCoroutine());
     }
 
     IEnumerator toggleVCoroutine()

@@ -331,6 +331,7 @@ public class MouseFlickCube : MonoBehaviour
                 forceToApply += fishRb.transform.forward * flick2JumpForce * (dist < 2f ? dist : (Mathf.Min(maxDist, dist) / 2));
             }
             fishRb.AddForce(forceToApply, jumpForceMode);
+            RenderForceLine(forceToApply);
         }
 
         // Reset so each flick is applied exactly once.

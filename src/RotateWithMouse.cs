@@ -28,6 +28,7 @@ public class RotateWithMouse : MonoBehaviour
 
     public void SpeedBoostEvent()
     {
+        StartCoroutine(LerpCurve(t));
     }
 
     /// <summary>

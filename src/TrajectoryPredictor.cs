@@ -51,8 +51,8 @@ public class TrajectoryPredictor : MonoBehaviour
         for (int i = 0; i < numberOfPoints; i++)
         {
             float t = i * timeStep;
-            // Uses the projectile formula p = p0 + v*t + 0.5*g*t². A positive gravity here curves
-            // the arc upward, while the runtime force pushes down.
+            // Uses the projectile formula p = p0 + v*t + 0.5*g*t², with gravity along +Y, so a
+            // caller passes it negative for the arc to bend down as the runtime force pushes.
             Vector3 point = initialPosition + initialVelocity * t + 0.5f * new Vector3(0f, gravity, 0f) * t * t;
 
             // Stops at the first sample that overlaps geometry, so the arc ends just before a hit.
@@ -72,7 +72,7 @@ public class TrajectoryPredictor : MonoBehaviour
     {
         // Calculate the trajectory points.
         Vector3 initialPosition = transform.position;
-        List<Vector3> trajectoryPoints = PredictTrajectory(initialPosition, initialVelocity, localGravity);
+        List<Vector3> trajectoryPoints = PredictTrajectory(initialPosition, initialVelocity, -localGravity);
 
         // Draw the trajectory points.
         Gizmos.color = Color.red;

@@ -428,7 +428,7 @@ public class fishPlayer : MonoBehaviour
 
     public void SpeedBoostEvent()
     {
-       
+        StartCoroutine(LerpCurve(t));
     }
 
     //Coroutine to perform the animation
@@ -774,14 +774,13 @@ public class fishPlayer : MonoBehaviour
 
         audioSource.volume = PlayerPrefs.GetFloat("Vol", 0.5f);
         audioSource.Play();
-        // Each call widens all three orbits by orbitRadIncrement, including a negative add when
-        // leaving super mode. The radii return to their old values only if the add and remove
-        // amounts match.
-        DOTween.To(x => topRadius = x, topRadius, topRadius + orbitRadIncrement, orbitRadIncrementTime);
+        // Each call changes all three orbits by orbitRadIncrement per unit of addAmount, so a
+        // negative add when leaving super mode takes back what entering gave.
+        DOTween.To(x => topRadius = x, topRadius, topRadius + orbitRadIncrement * addAmount, orbitRadIncrementTime);
 
-        DOTween.To(x => midRadius = x, midRadius, midRadius + orbitRadIncrement, orbitRadIncrementTime);
+        DOTween.To(x => midRadius = x, midRadius, midRadius + orbitRadIncrement * addAmount, orbitRadIncrementTime);
 
-        DOTween.To(x => lowRadius = x, lowRadius, lowRadius + orbitRadIncrement, orbitRadIncrementTime);
+        DOTween.To(x => lowRadius = x, lowRadius, lowRadius + orbitRadIncrement * addAmount, orbitRadIncrementTime);
 
     }
 
@@ -888,6 +887,7 @@ public class fishPlayer : MonoBehaviour
             if (currentPoseWeight <= poseWeightThresholdForMove) {
                 totalForceToAdd = Vector3.ClampMagnitude(totalForceToAdd, maxForce);
             }
+            rb.AddForce(totalForceToAdd, forceMode);
             doWeJump = false;
             mouseBtnDown = false;
 
@@ -947,7 +947,8 @@ public class fishPlayer : MonoBehaviour
     }
 
     public float LoseHealth() {
-        return maxHealth;
+        health -= damageRateWhileNotInWater * Time.deltaTime;
+        return health;
     }
 
     public void GainHealth() {
@@ -1246,11 +1247,11 @@ public class fishPlayer : MonoBehaviour
         }
 
 
-        // The radii are tweened as plain floats by AddWeight and copied onto the orbit structs
-        // here every frame, so a zoom change only shows once this line runs.
-        topOrbit.m_Radius = topRadius;
-        midOrbit.m_Radius = midRadius;
-        lowOrbit.m_Radius = lowRadius;
+        // The radii are tweened as plain floats by AddWeight and copied onto the free-look
+        // camera's orbits here every frame, so a zoom change only shows once this line runs.
+        freeLookCamera.m_Orbits[0].m_Radius = topRadius;
+        freeLookCamera.m_Orbits[1].m_Radius = midRadius;
+        freeLookCamera.m_Orbits[2].m_Radius = lowRadius;
 
         if (!inWater && !toggleGuideActive) {
             // This restarts the current scene by reloading its build index.
@@ -1712,9 +1713,8 @@ public class fishPlayer : MonoBehaviour
 
         tailRb = tailBone.GetComponent<Rigidbody>();
 
-        // CinemachineFreeLook.Orbit is a struct, so these fields hold copies; Update writes them
-        // back into the orbit radii each frame, and changing freeLookCamera.m_Orbits directly has
-        // no effect on what these copies hold.
+        // CinemachineFreeLook.Orbit is a struct, so these fields hold copies of the starting
+        // orbits; Update writes the radii into freeLookCamera.m_Orbits itself.
         topOrbit = freeLookCamera.m_Orbits[0];
         midOrbit = freeLookCamera.m_Orbits[1];
         lowOrbit = freeLookCamera.m_Orbits[2];
@@ -1724,6 +1724,8 @@ public class fishPlayer : MonoBehaviour
         lowRadius = lowOrbit.m_Radius;
 
         audioSource = GetComponent<AudioSource>();
+
+        volume.profile.TryGet(out vignette);
 
         onSurface = false;
 

@@ -42,9 +42,9 @@ public class skateScript : MonoBehaviour
             PlayKickAnimation();
         }
 
-        // Uses airToKickWindow, not kickToLandWindow. kickPressTime starts at 0, so landing before
-        // any kick only works in the first half second of play.
-        if (Input.GetKey(KeyCode.A) && Input.GetKeyDown(KeyCode.D) && isInAir && Time.time - kickPressTime <= airToKickWindow)
+        // kickPressTime starts at 0, so landing before any kick only works within
+        // kickToLandWindow of the start of play.
+        if (Input.GetKey(KeyCode.A) && Input.GetKeyDown(KeyCode.D) && isInAir && Time.time - kickPressTime <= kickToLandWindow)
         {
             PlayLandAnimation();
         }
