@@ -78,6 +78,7 @@ public class Level
         fish.animator = go.AddComponent<Animator>();
         fish.fishMat = new Material();
         fish.startingPos = position;
+        fish.defaultFixedDeltaTime = 0.02f;
 
         fish.camera = Make<Camera>("Main Camera", t);
         fish.cameraTransform = fish.camera.transform;
@@ -119,6 +120,24 @@ public class Level
         return fish;
     }
 
+    /// <summary>The flick detector on its "Force line" object, jumping the fish.</summary>
+    public static MouseFlickCube Flick(fishPlayer fish)
+    {
+        var flick = Make<MouseFlickCube>("Force line");
+        flick.gameObject.AddComponent<LineRenderer>();
+        flick.fishRb = fish.GetComponent<Rigidbody>();
+        flick.jumpForceMode = ForceMode.VelocityChange;
+        flick.flick1JumpForce = 5;
+        flick.flick2JumpForce = 2;
+        flick.text1 = Text("AxisRaw");
+        flick.mat = new Material();
+        flick.animator = fish.animator;
+        flick.audioSource = flick.gameObject.AddComponent<AudioSource>();
+        flick.audioClip = new AudioClip { name = "Flick1" };
+        flick.audioClip2 = new AudioClip { name = "Flick2" };
+        return flick;
+    }
+
     /// <summary>The race: HUD, pause menu, sound, the fish with its flick, two burgers and the scale.</summary>
     public static Level Race()
     {
@@ -149,18 +168,7 @@ public class Level
         ground.size = new Vector3(1000, 1, 1000);
 
         level.fish = Fish(new Vector3(0, FishRadius, 0));
-        level.flick = Make<MouseFlickCube>("Force line");
-        level.flick.gameObject.AddComponent<LineRenderer>();
-        level.flick.fishRb = level.fish.GetComponent<Rigidbody>();
-        level.flick.jumpForceMode = ForceMode.VelocityChange;
-        level.flick.flick1JumpForce = 5;
-        level.flick.flick2JumpForce = 2;
-        level.flick.text1 = Text("AxisRaw");
-        level.flick.mat = new Material();
-        level.flick.animator = level.fish.animator;
-        level.flick.audioSource = level.flick.gameObject.AddComponent<AudioSource>();
-        level.flick.audioClip = new AudioClip { name = "Flick1" };
-        level.flick.audioClip2 = new AudioClip { name = "Flick2" };
+        level.flick = Flick(level.fish);
 
         level.burgers = new[] { 8f, 11f }.Select(z =>
         {
