@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>The fish, laid out by the start's own level builder; it floats still unless a test says otherwise.</summary>
-public class FishTests : GameTest
+public abstract class FishTest : GameTest
 {
     protected fishPlayer fish;
     protected Rigidbody rb;
@@ -24,7 +24,10 @@ public class FishTests : GameTest
     {
         for (int i = 0; i < n; i++) Engine.Frame();
     }
+}
 
+public class FishTests : FishTest
+{
     [Fact]
     public void SidewaysMousePushesTheFishForwardWithinMaxForceUnlessTheTailIsBent()
     {
