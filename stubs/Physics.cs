@@ -135,7 +135,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public Vector3 impulse { get; }
         public ContactPoint[] contacts { get; }
-        public Collision(GameObject other, Vector3 impulse, params ContactPoint[] contacts)
+        public Collision(GameObject other, Vector3 impulse = default, params ContactPoint[] contacts)
         {
             gameObject = other;
             this.impulse = impulse;
