@@ -207,7 +207,7 @@ public class ToolTests : GameTest
         Make<GraphDbgComponent>();
         Input.SetAxis("Mouse X", 0.25f);
         Engine.Frame();
-        Assert.Contains(": 0.25 (1 of", Log);
+        Assert.Contains("Graph: 0.25 (", Log);
         var slider = Make<SliderDemoScript>();
         var ui = Make<UnityEngine.UI.Slider>();
         ui.value = 0.75f;
