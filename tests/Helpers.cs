@@ -17,6 +17,7 @@ public abstract class GameTest : IDisposable
     {
         Engine.Reset();
         PauseMenuManager.isPaused = PauseMenuManager.isWinScreen = false;
+        Race.burgersFound = 0;
         Console.SetOut(log);
     }
 

@@ -3,7 +3,7 @@ using Xunit;
 
 public class RaceTests : GameTest
 {
-    Race NewRace()
+    static Race NewRace()
     {
         var race = Make<Race>();
         race.countdownText = Text();
@@ -30,19 +30,6 @@ public class RaceTests : GameTest
         Assert.Equal("Time: 00:00", race.timerText.text);
         Engine.Run(1.02f);
         Assert.Equal("Time: 00:01", race.timerText.text);
-    }
-}
-
-public class RaceJobTests : GameTest
-{
-    static Race NewRace()
-    {
-        var race = Make<Race>();
-        race.countdownText = Text();
-        race.timerText = Text();
-        race.burgersFoundText = Text();
-        race.winScreen = new GameObject("win");
-        return race;
     }
 
     static BurgerSoundManager NewSound()
