@@ -204,3 +204,16 @@ public class RaceTests : GameTest
         Assert.True(cube == null);
     }
 }
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void TheStartPlaysTheRaceToTheWin()
+    {
+        Program.Main();
+        Assert.Contains("alert \"You are too skinny", Log);
+        Assert.Contains("2/2 BURGERS", Log);
+        Assert.Contains("| PAUSE MENU", Log);
+        Assert.Matches("WIN SCREEN Time: 00:0[1-9]", Log);
+    }
+}
