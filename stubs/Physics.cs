@@ -63,7 +63,6 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         /// <summary>World-space axis-aligned bounds: centre and half size.</summary>
         internal abstract (Vector3 center, Vector3 extents) Bounds();
         protected Vector3 Scale => new Vector3(Mathf.Abs(transform.lossyScale.x), Mathf.Abs(transform.lossyScale.y), Mathf.Abs(transform.lossyScale.z));
@@ -118,7 +117,6 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Collider collider;
-        public Transform transform => collider?.transform;
     }
 
     public struct ContactPoint
