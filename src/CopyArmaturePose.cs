@@ -15,8 +15,8 @@ public class CopyArmaturePose : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.K))
         {
             Quaternion rotationDiff = Quaternion.FromToRotation(sourceArmature.transform.right, transform.right);
-            Vector3 diff = transform.position - sourceArmature.transform.position;
-            // Moves the parent by the offset between this object and the source armature, so that
+            Vector3 diff = sourceArmature.transform.position - transform.position;
+            // Moves the parent by the offset from this object to the source armature, so that
             // this object lands on the source position if it moves with the parent.
             parent.transform.position += diff;
         }

@@ -21,7 +21,8 @@ public class TrajectoryPredictor : MonoBehaviour
       
         // Stored as a flag so the key press seen in Update is used by the next physics step and
         // then cleared.
-        send = Input.GetKeyDown(KeyCode.W);
+        if (Input.GetKeyDown(KeyCode.W))
+            send = true;
 		
 	}
 

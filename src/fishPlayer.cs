@@ -1226,7 +1226,7 @@ public class fishPlayer : MonoBehaviour
         {
             currentSecCam.SetActive(false);
             secCamVolume.enabled = false;
-            freeLookCamera.enabled = true;
+            freeLookCamera.enabled = !toggleSlowMoMode;
             dateText.enabled = false;
             camText.enabled = false;
             camera.cullingMask = originalCullingMask;

@@ -162,7 +162,8 @@ namespace UnityEngine
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1) =>
             Cast(origin, radius, direction, out hitInfo, maxDistance, layerMask);
 
-        /// <summary>The nearest entry of the ray into a box grown by the radius.</summary>
+        /// <summary>The nearest entry of the ray into a box grown by the radius; as in the engine, a
+        /// collider that the cast starts inside is not detected.</summary>
         static bool Cast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int mask)
         {
             hit = default;
@@ -185,10 +186,9 @@ namespace UnityEngine
                     far = Math.Min(far, t2);
                     miss = near > far;
                 }
-                if (miss || far < 0) continue;
-                float dist = Math.Max(near, 0);
-                if (dist <= maxDistance && dist < hit.distance)
-                    hit = new RaycastHit { distance = dist, point = origin + d * dist - normal * radius, normal = near < 0 ? -d : normal, collider = c };
+                if (miss || near < 0) continue;
+                if (near <= maxDistance && near < hit.distance)
+                    hit = new RaycastHit { distance = near, point = origin + d * near - normal * radius, normal = normal, collider = c };
             }
             return hit.collider != null;
         }

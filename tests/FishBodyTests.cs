@@ -130,7 +130,7 @@ public class FishBodyTests : FishTest
         Engine.Frame();
         Assert.Equal(0.4f, fish.animator.GetFloat("New Float"), 3);
         var floor = Make<BoxCollider>();
-        floor.transform.position = fish.tailBone007.position;
+        floor.transform.position = fish.tailBone007.position + Vector3.down * (fish.tailBone007SphereRadius + fish.tailSphereCastDownRay / 2);
         floor.gameObject.layer = 3;
         fish.layerMask007 = 1 << 3;
         Input.SetAxis("Mouse X", -0.1f);

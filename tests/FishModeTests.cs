@@ -98,7 +98,7 @@ public class FishModeTests : FishTest
         fish.slowMoSlingshotForceMode = ForceMode.VelocityChange;
         fish.slowMoSlingshotForce = fish.slowMoSlingshotMaxForce - 5;
         Input.Tap(KeyCode.Alpha5);
-        Assert.True(fish.slowMoModeVCam.activeSelf);
+        Assert.True(fish.slowMoModeVCam.activeSelf && !fish.freeLookCamera.enabled);
         Assert.Equal(fish.transform.position, fish.slingshotAim.position);
         Assert.Equal(Mathf.Sin(25 * Mathf.Deg2Rad), fish.slingshotAim.forward.y, 4);
         var arc = fish.PredictTrajectory(fish.transform.position + Vector3.up * fish.upFactor, fish.slingshotAim.forward * fish.slowMoSlingshotForce, -fish.fishLocalGravity);
@@ -118,7 +118,7 @@ public class FishModeTests : FishTest
         Engine.Frame();
         Assert.Equal(fish.slingshotAim.forward * fish.slowMoSlingshotMaxForce, rb.velocity);
         Input.Tap(KeyCode.Alpha5);
-        Assert.False(fish.slowMoModeVCam.activeSelf);
+        Assert.True(!fish.slowMoModeVCam.activeSelf && fish.freeLookCamera.enabled);
     }
 
     [Fact]

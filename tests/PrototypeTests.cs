@@ -81,6 +81,11 @@ public class PrototypeTests : GameTest
         p.m_skateboard.Rotate(0, 0, 45);
         Engine.Run(2.02f);
         Assert.Equal(Quaternion.identity, p.m_skateboard.localRotation);
+        ground.gameObject.SetActive(false);
+        p.m_skateboard.Rotate(0, 0, 45);
+        var tilted = p.m_skateboard.localRotation;
+        Engine.Frame();
+        Assert.Equal(tilted, p.m_skateboard.localRotation);
     }
 
     RotateWithMouse NewHand()

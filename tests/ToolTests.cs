@@ -67,10 +67,12 @@ public class ToolTests : GameTest
         copy.rb = fish;
         copy.parent = new GameObject("parent").transform;
         copy.transform.position = new Vector3(1, 0, 0);
+        copy.transform.parent = copy.parent;
         var bone = Make<CharacterJoint>("Bone");
         bone.transform.parent = fish.transform;
         bone.gameObject.AddComponent<Rigidbody>();
         copy.sourceArmature = new GameObject("source");
+        copy.sourceArmature.transform.position = new Vector3(4, 0, 0);
         var sourceBone = new GameObject("Bone").transform;
         sourceBone.parent = copy.sourceArmature.transform;
         sourceBone.rotation = Quaternion.Euler(0, 90, 0);
@@ -82,7 +84,7 @@ public class ToolTests : GameTest
         Engine.Run(copy.transitionDuration);
         Assert.Equal(sourceBone.rotation, bone.transform.rotation);
         Input.Tap(KeyCode.K);
-        Assert.Equal(new Vector3(1, 0, 0), copy.parent.position);
+        Assert.Equal(copy.sourceArmature.transform.position, copy.transform.position);
         copy.transform.rotation = Quaternion.Euler(0, 0, 30);
         Input.Tap(KeyCode.L);
         Assert.Equal(copy.transform.rotation, copy.sourceArmature.transform.rotation);
@@ -103,7 +105,7 @@ public class ToolTests : GameTest
         p.localGravity = 10;
         p.gravityForceMode = ForceMode.Acceleration;
         Input.Tap(KeyCode.W);
-        Engine.Frame();
+        Engine.Run(0.02f, 0.01f);
         Assert.Equal(p.initialVelocity + Vector3.down * 10 * 0.02f, p.rb.velocity);
         var arc = p.PredictTrajectory(Vector3.zero, Vector3.forward, -10);
         Assert.Equal(new Vector3(0, -5 * 0.01f, 0.1f), arc[1]);
