@@ -82,9 +82,11 @@ public class MenuManager : MonoBehaviour
 
         // Start an asynchronous operation to load the scene.
         AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(sceneName);
+        asyncLoad.allowSceneActivation = false;
 
-        // Wait for the artificial delay.
-        yield return new WaitForSeconds(loadingScreenDuration);
+        // Wait for the artificial delay, in real seconds, so a menu reached at time scale 0 still loads.
+        yield return new WaitForSecondsRealtime(loadingScreenDuration);
+        asyncLoad.allowSceneActivation = true;
 
         // Wait until the scene is fully loaded
         while (!asyncLoad.isDone)

@@ -88,16 +88,18 @@ public class PauseMenuManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps the loading screen up for at least loadingScreenDuration seconds, then until the load
-    /// reports done.
+    /// Keeps the loading screen up for loadingScreenDuration real seconds, even while paused, then
+    /// until the load reports done.
     /// </summary>
     IEnumerator LoadYourAsyncScene(string sceneName)
     {
         loadingScreen.SetActive(true);
 
         AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(sceneName);
+        asyncLoad.allowSceneActivation = false;
 
-        yield return new WaitForSeconds(loadingScreenDuration);
+        yield return new WaitForSecondsRealtime(loadingScreenDuration);
+        asyncLoad.allowSceneActivation = true;
 
         while (!asyncLoad.isDone)
         {

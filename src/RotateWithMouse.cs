@@ -89,9 +89,6 @@ public class RotateWithMouse : MonoBehaviour
 
         }
 
-        // Cleared every step, so the force is skipped only on steps where Update saw the button
-        // held.
-        mouseBtnDown = false;
         t = Vector3.ClampMagnitude(t, maxForce);
         rb.AddForce(t, forceMode);
     }
@@ -161,7 +158,7 @@ public class RotateWithMouse : MonoBehaviour
 
             float rotationAmount = mouseXXX * rotationSpeed * Time.deltaTime;
 
-            transform.Rotate(transform.up, rotationAmount);
+            transform.Rotate(transform.up, rotationAmount, Space.World);
 
 
         }

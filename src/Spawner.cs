@@ -34,9 +34,8 @@ public class Spawner : MonoBehaviour
         // Check for number key presses
         for (int i = 0; i <= 9; i++)
         {
-            // Keys 0 to 9 index spawnPoints directly, so fewer than ten points throws an index
-            // error when a higher key is pressed.
-            if (Input.GetKeyDown(i.ToString()))
+            // Keys 0 to 9 index spawnPoints directly; a key with no point does nothing.
+            if (Input.GetKeyDown(i.ToString()) && i < spawnManagerValues.spawnPoints.Length)
             {
                 // Move the transform to the corresponding index in spawningPoints
                 playerTransform.position = spawnManagerValues.spawnPoints[i];

@@ -1288,9 +1288,7 @@ public class fishPlayer : MonoBehaviour
         mb1_down = Input.GetMouseButton(1);
 
         aPressed = Input.GetKey(KeyCode.A);
-        // D uses GetKeyDown, so it is true only on the press frame, unlike A, W and S which stay
-        // true while held. Turning and strafing with D therefore act once per press.
-        dPressed = Input.GetKeyDown(KeyCode.D);
+        dPressed = Input.GetKey(KeyCode.D);
         wPressed = Input.GetKey(KeyCode.W);
         sPressed = Input.GetKey(KeyCode.S);
 
@@ -1569,7 +1567,7 @@ public class fishPlayer : MonoBehaviour
             fishMat.color = Color.blue;
             
             //when the fish is no longer on the ground then flip it when jumping
-            if (dPressed) {
+            if (Input.GetKeyDown(KeyCode.D)) {
                 fishBoardObj.transform.Rotate(180f , 0f, 180f);
             }
 

@@ -25,13 +25,20 @@ public class skateScript : MonoBehaviour
 
     private void Update()
     {
+        // A missed window drops the combo: the board goes back to rest and D starts it again.
+        if ((isTailDown && Time.time - tailPressTime > tailToAirWindow)
+            || (isInAir && Time.time - airPressTime > airToKickWindow && Time.time - kickPressTime > kickToLandWindow))
+        {
+            isTailDown = false;
+            PlayLandAnimation();
+        }
+
         if (Input.GetKeyDown(KeyCode.D) && !isTailDown && !isInAir)
         {
             PlayTailAnimation();
         }
 
-        // Each step must come within its window of the step before it. Missing the window leaves
-        // the state stuck until a valid key comes.
+        // Each step must come within its window of the step before it.
         if (isTailDown && Input.GetKeyDown(KeyCode.A) && Time.time - tailPressTime <= tailToAirWindow)
         {
             PlayAirAnimation();

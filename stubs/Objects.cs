@@ -163,23 +163,32 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
+    /// <summary>Waits in real seconds, which time scale 0 does not stop.</summary>
+    public class WaitForSecondsRealtime : WaitForSeconds
+    {
+        public WaitForSecondsRealtime(float seconds) : base(seconds) { }
+    }
+
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
         readonly IEnumerator routine;
         internal bool done;
         float resumeAt = float.MinValue;
+        bool realtime;
+        float Now => realtime ? Time.realtimeSinceStartup : Time.time;
         Coroutine waitingFor;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 
-        internal bool Ready => !done && Time.time >= resumeAt - 1e-4f && (waitingFor == null || waitingFor.done);
+        internal bool Ready => !done && Now >= resumeAt - 1e-4f && (waitingFor == null || waitingFor.done);
 
         internal void Step()
         {
             if (owner == null || !owner.gameObject.activeInHierarchy || !routine.MoveNext()) { done = true; return; }
             waitingFor = routine.Current as Coroutine;
-            resumeAt = routine.Current is WaitForSeconds w ? Time.time + w.seconds : float.MinValue;
+            realtime = routine.Current is WaitForSecondsRealtime;
+            resumeAt = routine.Current is WaitForSeconds w ? Now + w.seconds : float.MinValue;
         }
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity's scenes (UnityEngine.SceneManagement) and UnityEngine.Events. No scene files exist:
-// a load ends the frame by removing the scene's objects (but DontDestroyOnLoad ones), changing the active
-// scene and firing sceneLoaded, where the host lays the level out. Written from the game's calls.
+// a load ends the frame, once its operation allows activation, by removing the scene's objects (but
+// DontDestroyOnLoad ones), changing the active scene and firing sceneLoaded, where the host lays the
+// level out. Written from the game's calls.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -9,6 +10,7 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
+        public bool allowSceneActivation = true;
     }
 }
 
@@ -57,7 +59,7 @@ namespace UnityEngine.SceneManagement
 
         internal static void LoadPending()
         {
-            if (pending == null) return;
+            if (pending == null || !pendingOp.allowSceneActivation) return;
             string sceneName = pending;
             AsyncOperation op = pendingOp;
             pending = null;

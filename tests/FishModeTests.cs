@@ -137,6 +137,7 @@ public class FishModeTests : FishTest
             rb.velocity = Vector3.zero;
             Input.SetKey(key, true);
             Engine.Frame();
+            Engine.Frame();
             rb.velocity = Vector3.zero;
             Engine.Frame();
             Input.SetKey(key, false);
@@ -146,6 +147,7 @@ public class FishModeTests : FishTest
         Step(KeyCode.W, new Vector3(0, -3, 3));
         Step(KeyCode.S, new Vector3(0, -1, 3));
         Step(KeyCode.A, new Vector3(-1, -2, 3));
+        Step(KeyCode.D, new Vector3(1, -2, 3));
         fish.flyLimitVelocity = 1;
         Step(KeyCode.None, new Vector3(0, -2, 3).normalized);
         Input.SetKey(KeyCode.LeftShift, true);

@@ -16,7 +16,7 @@ public class MenuTests : GameTest
 
     static string LoadedAfterFrames()
     {
-        Engine.Frame();
+        Engine.Run(5.1f);
         return SceneManager.GetActiveScene().name;
     }
 

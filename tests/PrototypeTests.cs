@@ -253,9 +253,15 @@ public class PrototypeTests : GameTest
         Input.Tap(KeyCode.D);
         Assert.True(Is("land"));
         Input.SetKey(KeyCode.A, false);
+        // A missed window drops the combo back to rest, and D starts a new one.
+        var (d, a, x) = (KeyCode.D, KeyCode.A, KeyCode.X);
+        foreach (var keys in new[] { new[] { d }, new[] { d, a }, new[] { d, a, x } })
+        {
+            foreach (var key in keys) Input.Tap(key);
+            Engine.Run(2.1f);
+            Assert.True(Is("land"));
+        }
         Input.Tap(KeyCode.D);
-        Engine.Run(0.6f);
-        Input.Tap(KeyCode.A);
         Assert.True(Is("tail"));
     }
 
