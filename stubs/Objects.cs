@@ -175,8 +175,7 @@ namespace UnityEngine
         readonly IEnumerator routine;
         internal bool done;
         float resumeAt = float.MinValue;
-        bool realtime;
-        float Now => realtime ? Time.realtimeSinceStartup : Time.time;
+        float Now => routine.Current is WaitForSecondsRealtime ? Time.realtimeSinceStartup : Time.time;
         Coroutine waitingFor;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
@@ -187,7 +186,6 @@ namespace UnityEngine
         {
             if (owner == null || !owner.gameObject.activeInHierarchy || !routine.MoveNext()) { done = true; return; }
             waitingFor = routine.Current as Coroutine;
-            realtime = routine.Current is WaitForSecondsRealtime;
             resumeAt = routine.Current is WaitForSeconds w ? Now + w.seconds : float.MinValue;
         }
     }
