@@ -48,7 +48,6 @@ public class CopyArmaturePose : MonoBehaviour
             }
             rb.isKinematic = true;
             rb.useGravity = false;
-            CapsuleCollider[] capsuleColliders = GetComponentsInChildren<CapsuleCollider>();
             
             // Applied on top of the current rotation, so the ending rotation keeps the rest of the
             // existing orientation.
@@ -84,7 +83,6 @@ public class CopyArmaturePose : MonoBehaviour
         }
         rb.isKinematic = true;
         rb.useGravity = false;
-        CapsuleCollider[] capsuleColliders = GetComponentsInChildren<CapsuleCollider>();
 
         Quaternion finalRot = amount * transform.rotation;
         transform.DORotateQuaternion(finalRot, mRotDuration);

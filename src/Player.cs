@@ -210,7 +210,7 @@ public class Player : MonoBehaviour
 
         if (m_useRaycast)
         {
-            RaycastHit hit = new RaycastHit();
+            RaycastHit hit;
            
             bool hasHit = Physics.Raycast(transform.TransformPoint(sphereCollider.center), Vector3.down, out hit, m_rayDistance);
             Debug.Log("ON SURFACE" + hasHit);

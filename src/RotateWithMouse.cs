@@ -141,7 +141,6 @@ public class RotateWithMouse : MonoBehaviour
         }
 
 
-        Vector3 mouseDelta = Input.mousePosition - previousMousePosition;
         
         previousMousePosition = Input.mousePosition;
 

@@ -662,8 +662,6 @@ public class fishPlayer : MonoBehaviour
 
                 if (other.gameObject.CompareTag("Bowl"))
                 {
-                Rigidbody bowlRB = other.gameObject.GetComponent<Rigidbody>();
-
                     collidingWithBowl = true;
                 }
 
@@ -753,7 +751,6 @@ public class fishPlayer : MonoBehaviour
     }
 
     public void AddWeight(float addAmount, bool lerp = false) {
-        float tempWeight = weight;
         weight += addAmount;
         Vector3 newVec = transform.localScale;
         Vector3 newScale = Vector3.one*Weight2Scale(weight);
@@ -860,11 +857,10 @@ public class fishPlayer : MonoBehaviour
         }
 
 
-        Vector3 totalForceToAdd = new Vector3();
        
         // The mouseYYY term is multiplied by 0, and both ternary branches are the same, so only
         // the horizontal mouse movement feeds this force.
-        totalForceToAdd = ((usingLeftHand) ? transform.forward : transform.forward)*(0.0f*mouseYYY)*sensitivity + -transform.forward*mouseXXX*sensitivity;
+        Vector3 totalForceToAdd = ((usingLeftHand) ? transform.forward : transform.forward)*(0.0f*mouseYYY)*sensitivity + -transform.forward*mouseXXX*sensitivity;
 
        onSurface = false;
        onSurfaceDrag = false;
@@ -1400,7 +1396,6 @@ public class fishPlayer : MonoBehaviour
         }
 
 
-        Vector3 deltaMouse = Input.mousePosition - previousMousePosition;
         previousMousePosition = Input.mousePosition;
 
         float xMouse = Input.GetAxisRaw("Mouse X");
