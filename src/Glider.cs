@@ -92,8 +92,8 @@ public class Glider : MonoBehaviour
 
             // This is the part of velocity perpendicular to facing. Removing it below leaves only
             // (v·forward)·forward, so Q keeps just the forward motion.
-            Vector3 veclocityInForeWardsDir = Vector3.ProjectOnPlane(rb.velocity, transform.forward);
-            rb.velocity = Vector3.ProjectOnPlane(rb.velocity, veclocityInForeWardsDir);
+            Vector3 velocityAcrossForward = Vector3.ProjectOnPlane(rb.velocity, transform.forward);
+            rb.velocity = Vector3.ProjectOnPlane(rb.velocity, velocityAcrossForward);
 
 
         }

@@ -981,7 +981,7 @@ public class fishPlayer : MonoBehaviour
 
     public float[] values = new float[8]; // Buffer for x positions
 
-    private int poseWeightArrayIndex = 0;
+    private int mouseXSampleIndex = 0;
 
     public Material fishMat;
     void Update() {
@@ -1535,8 +1535,8 @@ public class fishPlayer : MonoBehaviour
 
         // This is a ring buffer of the last 8 Mouse X samples. The index always points at the
         // oldest entry, which is the next one to be overwritten.
-        values[poseWeightArrayIndex] = Input.GetAxis("Mouse X");
-        poseWeightArrayIndex = (poseWeightArrayIndex + 1) % values.Length;
+        values[mouseXSampleIndex] = Input.GetAxis("Mouse X");
+        mouseXSampleIndex = (mouseXSampleIndex + 1) % values.Length;
 
         float averageVelocity = CalculateAverageVelocity();
         avgVelocityText.text = averageVelocity.ToString();
@@ -1641,7 +1641,7 @@ public class fishPlayer : MonoBehaviour
         // minus oldest. With 8 slots, the result is (newest - oldest) / 7.
         for (int i = 0; i < values.Length - 1; i++) {
 
-            int index = (poseWeightArrayIndex + i) % values.Length; // Calculate the index of the current value in the buffer
+            int index = (mouseXSampleIndex + i) % values.Length; // Calculate the index of the current value in the buffer
 
             int nextIndex = (index + 1) % values.Length;
 
