@@ -19,19 +19,23 @@ public static class Program
         SceneManager.LoadScene("2kgRace");
         Engine.Frame();
 
-        Step(0.02f);
+        Engine.Frame();
         Show("The race begins");
         for (int i = 0; i < 3; i++)
         {
-            Wait(1);
+            Engine.Run(1);
             Show("Countdown");
         }
-        Wait(1);
+        Engine.Run(1);
         Show("The countdown clears and the timer runs");
 
-        Flick(release: true);
+        Flick();
         Show("A flick with the right button: the fish jumps");
-        Wait(0.6f, () => Console.WriteLine($"    fish height {level.fish.transform.position.y:F2}"), 0.1f);
+        for (int i = 0; i < 6; i++)
+        {
+            Engine.Run(0.1f);
+            Console.WriteLine($"    fish height {level.fish.transform.position.y:F2}");
+        }
         Show("The fish lands on the scale");
 
         Push(() => Race.burgersFound == 1);
@@ -41,7 +45,7 @@ public static class Program
 
         Input.Tap(KeyCode.Escape);
         Show("Escape: paused");
-        Wait(1);
+        Engine.Run(1);
         Show("A second later, still paused");
         Input.Tap(KeyCode.Escape);
         Show("Escape again: resumed");
@@ -49,41 +53,28 @@ public static class Program
         Turn();
         Show("The fish turns around");
         Push(() => level.fish.transform.position.z < 8.5f);
-        Wait(1);
-        Flick(release: true);
-        Wait(0.8f);
+        Engine.Run(1);
+        Flick();
+        Engine.Run(0.8f);
         Show("Back to the scale with both burgers: a jump onto it");
     }
 
-    static void Step(float seconds) => Engine.Frame(seconds);
-
-    static void Wait(float seconds, Action each = null, float every = float.MaxValue)
-    {
-        float next = every;
-        for (float t = 0; t < seconds - 1e-4f; t += 0.02f)
-        {
-            Step(0.02f);
-            if (t + 0.02f >= next - 1e-4f) { each?.Invoke(); next += every; }
-        }
-    }
-
-    /// <summary>A fast leftward swipe with the right button held; it ends on release or when the mouse stops.</summary>
-    static void Flick(bool release)
+    /// <summary>A fast leftward swipe with the right button held, ended by the release.</summary>
+    static void Flick()
     {
         Input.SetMouseButton(1, true);
         Input.SetAxis("Mouse X", -20);
-        Wait(0.08f);
+        Engine.Run(0.08f);
         Input.SetAxis("Mouse X", 0);
-        if (!release) Wait(0.1f);
         Input.SetMouseButton(1, false);
-        Step(0.02f);
+        Engine.Frame();
     }
 
     /// <summary>Moving the mouse sideways pushes the fish forward, until the goal is reached.</summary>
     static void Push(Func<bool> goal)
     {
         Input.SetAxis("Mouse X", -1);
-        for (int i = 0; i < 1000 && !goal(); i++) Step(0.02f);
+        for (int i = 0; i < 1000 && !goal(); i++) Engine.Frame();
         Input.SetAxis("Mouse X", 0);
     }
 
@@ -92,10 +83,10 @@ public static class Program
     {
         Input.SetMouseButton(0, true);
         Input.SetAxis("Mouse X", 9);
-        Wait(0.2f);
+        Engine.Run(0.2f);
         Input.SetAxis("Mouse X", 0);
         Input.SetMouseButton(0, false);
-        Step(0.02f);
+        Engine.Frame();
     }
 
     static void Show(string what)
