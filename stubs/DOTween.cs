@@ -50,8 +50,7 @@ namespace DG.Tweening
                 apply(ease == Ease.InOutSine ? -(float)(Math.Cos(Math.PI * t) - 1) / 2 : t);
                 onUpdate?.Invoke();
                 if (elapsed < duration) return;
-                if (loops >= 0 && ++loopsDone >= loops) break;
-                if (loops < 0) loopsDone++;
+                if (++loopsDone >= loops && loops >= 0) break;
                 elapsed -= duration;
                 if (duration <= 0) return;
             }
