@@ -190,7 +190,8 @@ public class FishBodyTests : FishTest
         fish.transform.Rotate(0, 30, 0);
         Input.SetAxis("Mouse X", 0.7f);
         Engine.Frame();
-        Assert.Equal((30f, 0.1f), (float.Parse(fish.turnAngleText.text), float.Parse(fish.avgVelocityText.text)), new System.Func<(float, float), (float, float), bool>((a, b) => Mathf.Abs(a.Item1 - b.Item1) + Mathf.Abs(a.Item2 - b.Item2) < 0.01f));
+        float angle = float.Parse(fish.turnAngleText.text), average = float.Parse(fish.avgVelocityText.text);
+        Assert.True(Mathf.Abs(angle - 30) + Mathf.Abs(average - 0.1f) < 0.01f);
         Assert.Equal("0", fish.Text.text);
     }
 

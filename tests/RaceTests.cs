@@ -136,7 +136,7 @@ public class RaceTests : GameTest
         {
             Engine.Frame();
             low = Mathf.Min(low, burger.transform.position.y);
-            high = -Mathf.Min(-high, -burger.transform.position.y);
+            high = System.Math.Max(high, burger.transform.position.y);
         }
         Assert.Equal(1.5f, low, 2);
         Assert.Equal(2.5f, high, 2);
